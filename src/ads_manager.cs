@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// Empty component with no fields or methods of its own.
+/// </summary>
+public class ads_manager : MonoBehaviour {}
