@@ -109,7 +109,7 @@ namespace UnityEngine {
 			if (c == null) return;
 			float from = time;
 			time += dt;
-			foreach (AnimationEvent e in c.events.Where(e => e.time >= from && e.time < time)) {
+			foreach (AnimationEvent e in c.events.Where(e => (e.time > from || from == 0) && e.time <= time)) {
 				if (playing == c) SendMessage(e.functionName);
 			}
 			if (playing == c && time >= c.length) playing = null;
