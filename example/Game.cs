@@ -70,7 +70,10 @@ public static class Game {
 			break;
 		case "send":
 			object arg = a.Length < 4 ? null : int.TryParse(a[3], out int n) ? n : string.Join(' ', a.Skip(3));
-			Find(a[1])?.SendMessage(a[2], arg);
+			GameObject target = Find(a[1]);
+			// A UI event reaches public methods only.
+			if (!target.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod(a[2]) != null)) throw new ArgumentException("no UI event calls " + a[2]);
+			target.SendMessage(a[2], arg);
 			Frames(1);
 			break;
 		case "type":

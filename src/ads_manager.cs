@@ -1,5 +1,10 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 /// <summary>
-/// Empty component with no fields or methods of its own.
+/// Shows an ad through the ad service when the game is stopped.
 /// </summary>
-public class ads_manager : MonoBehaviour {}
+public class ads_manager : MonoBehaviour {
+	void ShowADS() {
+		Advertisement.Show();
+	}
+}

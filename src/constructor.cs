@@ -109,6 +109,7 @@ public class constructor : MonoBehaviour {
 		grid_obj.SetActive (false);
 
 		asist.SendMessage ("GetHelp", 0, SendMessageOptions.DontRequireReceiver);
+		CheckSesion ();
 		billing = GameObject.FindGameObjectWithTag ("billing");
 		ads = GameObject.FindGameObjectWithTag ("ads");	
 		config_obj = transform.Find ("config").gameObject;
@@ -384,6 +385,7 @@ public class constructor : MonoBehaviour {
 		for (int i = 0; i < root_obj.transform.childCount; i++) {
 			root_obj.transform.GetChild (i).SendMessage ("StartGame", SendMessageOptions.DontRequireReceiver);
 		}
+		root_obj.BroadcastMessage ("GameStart", true, SendMessageOptions.DontRequireReceiver);
 		if (enable_grid) {
 			grid_obj.SetActive (false);
 		}
@@ -400,6 +402,7 @@ public class constructor : MonoBehaviour {
 		for (int i = 0; i < root_obj.transform.childCount; i++) {
 			root_obj.transform.GetChild (i).SendMessage ("StopGame", SendMessageOptions.DontRequireReceiver);
 		}
+		root_obj.BroadcastMessage ("GameStart", false, SendMessageOptions.DontRequireReceiver);
 		if (enable_grid) {
 			grid_obj.SetActive (true);
 		}
