@@ -12,18 +12,17 @@ namespace UnityEngine {
 	public class Object {
 		public virtual string name { get; set; }
 
-		public static T Instantiate<T>(T original) where T : Object {
+		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+			Instantiate(original, t => { t.position = position; t.rotation = rotation; });
+		// The copy is placed before it wakes.
+		static T Instantiate<T>(T original, Action<Transform> place) where T : Object {
 			GameObject o = (GameObject)(Object)original;
 			GameObject g = o.Clone();
 			g.name = o.name + "(Clone)";
+			place?.Invoke(g.transform);
 			g.SetActive(o.activeSelf);
 			return (T)(Object)g;
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			T c = Instantiate(original);
-			((GameObject)(Object)c).transform.position = position;
-			((GameObject)(Object)c).transform.rotation = rotation;
-			return c;
 		}
 		public static void Destroy(Object obj) {
 			if (obj is GameObject g) EngineHost.destroyQueue.Add(g);
