@@ -273,8 +273,9 @@ namespace UnityEngine {
 			for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime) PhysicsStep();
 			MonoBehaviour[] live = Live();
 			foreach (MonoBehaviour b in live.Where(b => !b.started)) {
+				if (!b.live) continue;
 				b.started = true;
-				if (b.live) b.Call("Start", null);
+				b.Call("Start", null);
 			}
 			foreach (MonoBehaviour b in live) {
 				if (b.live) b.Call("Update", null);
