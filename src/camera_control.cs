@@ -23,7 +23,8 @@ public class camera_control : MonoBehaviour {
 	void Awake () {
 		cam=GetComponent<Camera>();
 		pos=transform.position;
-		new_pos.z = transform.position.z;
+		prev_pos=pos;
+		new_pos = transform.position;
 	}
 
 	void Update () {

@@ -317,6 +317,7 @@ public class constructor : MonoBehaviour {
 				}
 				if (can_build) {
 					if (Input.GetTouch (0).phase == TouchPhase.Stationary || Input.GetTouch (0).phase == TouchPhase.Ended) {
+						can_build = false;
 						Collider2D col = Physics2D.OverlapPoint (Camera.main.ScreenToWorldPoint (Input.mousePosition));
 						if (col != null) {
 							GameObject o = col.GetComponentInParent<obj_info> ().gameObject;

@@ -116,6 +116,12 @@ public class EditorTests {
 		Assert.Equal("constructor", Editor.state);
 		Do("send GUI DeleteModeButton", "send GUI DeleteModeCansel", "click 810 420");
 		Assert.Single(Parts());
+		Do("send GUI SetObject");
+		Place("810 420");
+		Do("send GUI DeleteModeButton");
+		Application.platform = RuntimePlatform.Android;
+		Touches((TouchPhase.Began, 810, 420), (TouchPhase.Stationary, 810, 420), (TouchPhase.Stationary, 810, 420), (TouchPhase.Ended, 810, 420));
+		Assert.Single(Parts());
 	}
 
 	[Fact]
@@ -150,6 +156,13 @@ public class EditorTests {
 		Input.touches[1] = new Touch { phase = TouchPhase.Moved, position = new Vector2(650, 350) };
 		EngineHost.Frame();
 		Assert.Equal(4, cam.orthographicSize, 0.01f);
+		Input.touches = new Touch[0];
+		GameObject other = new GameObject("camera");
+		other.transform.position = new Vector3(3, 2, -10);
+		other.AddComponent<Camera>().pixelHeight = 700;
+		other.AddComponent<camera_control>().max_cam_pos = new Vector2(20, 20);
+		EngineHost.Frame();
+		Near(new Vector2(3, 2), other.transform.position);
 	}
 
 	[Fact]
