@@ -679,7 +679,7 @@ public class constructor : MonoBehaviour {
 			save_name_empty.SetActive (true);
 			save_name_empty_text.text = save_name;
 		} else {
-			save_name = save_input_field.text;
+			save_name = Path.GetFileName (save_input_field.text);
 			SaveCheckNameAlready ();
 		}
 	}

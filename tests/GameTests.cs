@@ -28,6 +28,9 @@ public class GameTests {
 		Do("send GUI SaveRandomName");
 		Assert.True(File.Exists(Path.Combine(folder, "saves", name + ".con")));
 		Assert.Equal("constructor", Editor.state);
+		Do("send GUI SaveButton", "type input a/b", "send GUI SaveInputEnded");
+		Assert.True(File.Exists(Path.Combine(folder, "saves", "b.con")));
+		Assert.Equal("constructor", Editor.state);
 	}
 
 	[Fact]
