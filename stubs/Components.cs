@@ -185,10 +185,4 @@ namespace UnityEngine.UI {
 			}
 		}
 	}
-
-	public class GridLayoutGroup : Behaviour { }
-}
-
-namespace TMPro {
-	public class TextMeshProUGUI : UnityEngine.Behaviour { }
 }
