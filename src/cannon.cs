@@ -44,7 +44,7 @@ public class cannon : MonoBehaviour {
 		if (game) {
 			this.ball.isKinematic=false;
 			// Impulse adds force times forward directly to velocity, scaled by mass.
-			this.ball.AddForce(transform.transform.forward*force, ForceMode.Impulse);
+			this.ball.AddForce(transform.forward*force, ForceMode.Impulse);
 			aud.Play();
 		}
 	}

@@ -300,7 +300,7 @@ public class constructor : MonoBehaviour {
 						// .gameObject access throws before the null check is reached.
 						GameObject o = col.GetComponentInParent<obj_info> ().gameObject;
 						if (o != null) {
-							DeleteObject (o.gameObject);
+							DeleteObject (o);
 						}
 					}
 				}
@@ -322,7 +322,7 @@ public class constructor : MonoBehaviour {
 						if (col != null) {
 							GameObject o = col.GetComponentInParent<obj_info> ().gameObject;
 							if (o != null) {
-								DeleteObject (o.gameObject);
+								DeleteObject (o);
 							}
 						}
 					}
@@ -337,7 +337,7 @@ public class constructor : MonoBehaviour {
 					if (col != null) {
 						GameObject o = col.GetComponentInParent<obj_info> ().gameObject;
 						if (o != null) {
-							SetObjectForEdit (o.gameObject);
+							SetObjectForEdit (o);
 						}
 					}
 				}
@@ -358,7 +358,7 @@ public class constructor : MonoBehaviour {
 						if (col != null) {
 							GameObject o = col.GetComponentInParent<obj_info> ().gameObject;
 							if (o != null) {
-								SetObjectForEdit (o.gameObject);
+								SetObjectForEdit (o);
 							}
 						}
 					}
@@ -482,7 +482,7 @@ public class constructor : MonoBehaviour {
 		}
 		// The clone is renamed to the prefab name, dropping Unity's "(Clone)" suffix, because
 		// saving and loading match parts by name.
-		GameObject obj = (GameObject)Instantiate (obj_for_creation, pos, Quaternion.identity);
+		GameObject obj = Instantiate (obj_for_creation, pos, Quaternion.identity);
 		obj.name = obj_for_creation.name;
 		obj.transform.parent = root_obj.transform;
 		SetObjectForEdit (obj);
@@ -644,7 +644,7 @@ public class constructor : MonoBehaviour {
 	/// </summary>
 	void CreateButons(){
 		for (int i = 0; i < all_objs.Length; i++) {
-			GameObject b = (GameObject)Instantiate (change_button_prefab);
+			GameObject b = Instantiate (change_button_prefab);
 			button_color = b.GetComponent<Image> ().color;
 			obj_info info = all_objs [i].GetComponent<obj_info> ();
 			b.name = info.gameObject.name;
@@ -694,8 +694,7 @@ public class constructor : MonoBehaviour {
 	string GenName(){
 		// Random.Range with int bounds excludes the max, giving def0 to def9998; collisions still
 		// go through the overwrite check.
-		string res = "def" + Random.Range (0, 9999);
-		return res;
+		return "def" + Random.Range (0, 9999);
 	}
 	void SaveCheckNameAlready(){
 		if (File.Exists (Application.persistentDataPath + "/" + save_folder_name + "/" + save_name + ".con")) {
@@ -849,7 +848,7 @@ public class constructor : MonoBehaviour {
 	/// as x_scale.
 	/// </summary>
 	void LoadObject(GameObject o, Vector3 p, float a, float f){
-		GameObject obj = (GameObject)Instantiate (o, p, Quaternion.Euler (0.0f, 0.0f, a));
+		GameObject obj = Instantiate (o, p, Quaternion.Euler (0.0f, 0.0f, a));
 		obj.name = o.name;
 		obj.transform.parent = root_obj.transform;
 		obj.transform.localScale = new Vector3 (f, 1.0f, 1.0f);
