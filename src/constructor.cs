@@ -177,9 +177,6 @@ public class constructor : MonoBehaviour {
 	bool enable_grid;
 	Vector3 moved_value;
 	float moved_angle;
-	/// <summary>
-	/// Not read anywhere; the rotation snap step in Update is a literal 5.
-	/// </summary>
 	float angle_snaping = 5.0f;
 	GameObject config_obj;
 	RectTransform shade_transform;
@@ -260,9 +257,9 @@ public class constructor : MonoBehaviour {
 				// rounds to 7, giving 35.
 				if (enable_grid) {
 					moved_angle = saved_angle + FindAngle ();
-					moved_angle /= 5;
+					moved_angle /= angle_snaping;
 					moved_angle = Mathf.Round (moved_angle);
-					moved_angle *= 5;
+					moved_angle *= angle_snaping;
 				} else {
 					moved_angle = saved_angle + FindAngle ();
 				}
